@@ -1,0 +1,15 @@
+namespace Microsoft.Office.Interop.Word {
+    
+    [System.Runtime.InteropServices.GuidAttribute("0002096C-0000-0000-C000-000000000046")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    [System.Reflection.DefaultMemberAttribute("Item")]
+    public interface Documents : System.Collections.IEnumerable {
+        [System.Runtime.InteropServices.DispIdAttribute(2)]
+        int Count {
+            [System.Runtime.InteropServices.DispIdAttribute(2)]
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+        }
+    }
+}
