@@ -12,4 +12,16 @@ namespace Microsoft.Office.Interop.Word {
             get;
         }
     }
+    
+    [System.Runtime.InteropServices.GuidAttribute("00020970-0000-0000-C000-000000000046")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface Application : Microsoft.Office.Interop.Word._Application {
+    }
+    
+    [System.Runtime.InteropServices.GuidAttribute("0002096B-0000-0000-C000-000000000046")]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [System.Runtime.InteropServices.ComImportAttribute()]
+    public interface Document : Microsoft.Office.Interop.Word._Document {
+    }
 }

@@ -25,6 +25,17 @@ namespace PodpisujWordAddin
         private static readonly Color StatusYellow = Color.DarkOrange;
         private static readonly Color StatusGreen = Color.ForestGreen;
 
+        public static readonly string DefaultPodpisujExePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Programs", "Podpisuj", "Podpisuj.exe");
+        public static PodpisujRibbon? Instance { get; private set; }
+
+        private PodpisujAppInfo _podpisujAppInfo = null!;
+        private PublishedVersionInfo _latestVersionInfo = null!;
+        private SynchronizationContext? _syncContext;
+        private System.Timers.Timer? PodpisujAppInfoTimer;
+        private System.Timers.Timer? CheckLatestVersionTimer;
+        private int _isUpdatingPodpisujAppInfo;
+        private int _isCheckingLatestVersion;
+
         public PodpisujRibbon()
             : base(Globals.Factory.GetRibbonFactory())
         {
