@@ -113,7 +113,7 @@ namespace WordHost
             base.Invalidate(true);
         }
 
-        public object? GetService(Type serviceType) => serviceType == typeof(IHostItemProvider) ? this : null;
+        object? IServiceProvider.GetService(Type serviceType) => serviceType == typeof(IHostItemProvider) ? this : null;
 
         public object GetHostObject(Type primaryType, string primaryCookie)
         {

@@ -1,0 +1,179 @@
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.OpenSsl;
+using Org.BouncyCastle.Security;
+using PodpisujWordAddin;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using System.Threading;
+using System.Windows.Forms;
+using WordHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PodpisujWordAddin.Tests
+{
+    [CollectionDefinition("WordHost")]
+    public class WordHostCollection : ICollectionFixture<WordHostFixture> { }
+
+    /// <summary>
+    /// WordHost with the add-in loaded, on its own UI thread, as `WordHost.exe document.txt` starts it; modal dialogs are
+    /// answered from that thread by the answers a test hands to <see cref="Click"/>. Runs with HOME set to a new folder.
+    /// </summary>
+    public class WordHostFixture : IDisposable
+    {
+        public const string Username = "jana.novakova@example.sk";
+        public const string PartnerId = "1001";
+
+        private readonly Queue<Action<Form>> _answers = new Queue<Action<Form>>();
+        private readonly List<string> _dialogs = new List<string>();
+        private readonly HashSet<Form> _answered = new HashSet<Form>();
+
+        public WordHostFixture()
+        {
+            DocumentPath = Path.Combine(Path.GetTempPath(), $"zmluva-{Guid.NewGuid():N}.txt");
+            File.WriteAllText(DocumentPath, "Zmluva o dielo\n\nTento dokument je podpisany.\n");
+            (PrivateKeyPem, PublicKeyPem) = NewKeyPair();
+
+            using (var ready = new ManualResetEventSlim())
+            {
+                var thread = new Thread(() =>
+                {
+                    Host = new HostWindow(DocumentPath);
+                    Host.Shown += (s, e) => ready.Set();
+                    var answerTimer = new System.Windows.Forms.Timer { Interval = 50 };
+                    answerTimer.Tick += (s, e) => AnswerDialogs();
+                    answerTimer.Start();
+                    System.Windows.Forms.Application.Run(Host);
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.IsBackground = true;
+                thread.Start();
+                Assert.True(ready.Wait(TimeSpan.FromSeconds(60)), "WordHost did not show its window");
+            }
+            Ribbon = (PodpisujRibbon)Host.Ribbons.Single();
+        }
+
+        public HostWindow Host { get; private set; } = null!;
+        public PodpisujRibbon Ribbon { get; }
+        public string DocumentPath { get; }
+        public string PrivateKeyPem { get; }
+        public string PublicKeyPem { get; }
+        public static string InstallDir => Path.GetDirectoryName(PodpisujRibbon.DefaultPodpisujExePath)!;
+
+        public static (string PrivateKey, string PublicKey) NewKeyPair()
+        {
+            var generator = new RsaKeyPairGenerator();
+            generator.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
+            AsymmetricCipherKeyPair pair = generator.GenerateKeyPair();
+            string Pem(object key)
+            {
+                var writer = new StringWriter();
+                new PemWriter(writer).WriteObject(key);
+                return writer.ToString();
+            }
+            return (Pem(pair.Private), Pem(pair.Public));
+        }
+
+        public T Ui<T>(Func<T> func) => (T)Host.Invoke(func);
+
+        public void Ui(Action action) => Host.Invoke(action);
+
+        public Button Button(string name) => (Button)Host.Controls.Find(name, true).Single();
+
+        /// <summary>The session group's state: its label and whether each Actions button is enabled.</summary>
+        public string State => Ui(() => Button("ButtonSessionState").Text);
+
+        /// <summary>
+        /// Presses a ribbon button in the WordHost window, answering the modal dialogs that open in turn with the answers
+        /// (others are cancelled); returns each dialog's caption and message.
+        /// </summary>
+        public List<string> Click(string buttonName, params Action<Form>[] answers)
+        {
+            lock (_dialogs)
+            {
+                _dialogs.Clear();
+                answers.ToList().ForEach(_answers.Enqueue);
+            }
+            IAsyncResult click = Host.BeginInvoke(new Action(() => Button(buttonName).PerformClick()));
+            Assert.True(click.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(60)), $"{buttonName} did not finish");
+            lock (_dialogs)
+            {
+                _answers.Clear();
+                return _dialogs.ToList();
+            }
+        }
+
+        private void AnswerDialogs()
+        {
+            foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (form == Host || !form.Modal || !form.Visible || !_answered.Add(form))
+                    continue;
+                lock (_dialogs)
+                {
+                    _dialogs.Add(Describe(form));
+                    if (_answers.Count > 0)
+                        _answers.Dequeue()(form);
+                    else
+                        form.DialogResult = DialogResult.Cancel;
+                }
+            }
+        }
+
+        /// <summary>A dialog's caption, and its message where it is a message box.</summary>
+        public static string Describe(Form form)
+        {
+            FieldInfo? text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return text is null ? form.Text : $"{form.Text}: {text.GetValue(form)}";
+        }
+
+        public static Action<Form> Answer(DialogResult result) => form => form.DialogResult = result;
+
+        public static Action<Form> Press(string buttonName) => form => ((Button)form.Controls.Find(buttonName, true).Single()).PerformClick();
+
+        /// <summary>Starts the Podpisuj stand-in installed at DefaultPodpisujExePath with these accounts.</summary>
+        public void StartApp(bool apiMode = false)
+        {
+            StopApp();
+            var accounts = new[] { new { username = Username, partnerId = PartnerId, firstName = "Jana", lastName = "Novakova", tenant = "Firma s.r.o.", publicKey = PublicKeyPem } };
+            File.WriteAllText(Path.Combine(InstallDir, "accounts.json"), JsonSerializer.Serialize(accounts));
+            Process.Start(new ProcessStartInfo(PodpisujRibbon.DefaultPodpisujExePath, apiMode ? "--api-mode" : "") { UseShellExecute = false });
+            Assert.True(SpinWait.SpinUntil(() => new SignatureApiClient(null, "", null, "", "http://127.0.0.1:14741").GetAppStatus() is not null, 30000), "the Podpisuj stand-in did not answer");
+        }
+
+        public static void StopApp()
+        {
+            foreach (Process process in Process.GetProcessesByName("Podpisuj"))
+            {
+                process.Kill();
+                process.WaitForExit();
+            }
+        }
+
+        /// <summary>Credentials as Settings saves them; the partner's private key as the API key.</summary>
+        public void SetCredentials(string username = Username, string? apiKey = null)
+        {
+            UserConfig.Default.PartnerId = PartnerId;
+            UserConfig.Default.Username = username;
+            UserConfig.Default.PodpisujApiKey = apiKey ?? PrivateKeyPem;
+        }
+
+        public void WaitForState(string label)
+        {
+            Assert.True(SpinWait.SpinUntil(() => State == label, 30000), $"state stayed '{State}', expected '{label}'");
+        }
+
+        public void Dispose()
+        {
+            StopApp();
+            Ui(() => Host.Close());
+        }
+    }
+}
