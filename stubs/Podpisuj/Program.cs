@@ -44,7 +44,10 @@ namespace Podpisuj
         public static void Main(string[] args)
         {
             _apiMode = args.Contains("--api-mode");
-            string accountsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.json");
+            // Beside the program (when bundled by mkbundle, the assembly has no path of its own: the bundle's path)
+            string location = typeof(Program).Assembly.Location;
+            string programPath = Path.IsPathRooted(location) ? location : System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+            string accountsPath = Path.Combine(Path.GetDirectoryName(programPath), "accounts.json");
             if (File.Exists(accountsPath))
             {
                 _accounts = JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(accountsPath), JsonOptions) ?? _accounts;
@@ -73,7 +76,6 @@ namespace Podpisuj
                     status = 400;
                     answer = new { message = ex.Message };
                 }
-                Console.WriteLine($"{context.Request.HttpMethod} {context.Request.Url.AbsolutePath} -> {status}");
                 byte[] body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer, JsonOptions));
                 context.Response.StatusCode = status;
                 context.Response.ContentType = "application/json";

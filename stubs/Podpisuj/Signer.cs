@@ -109,7 +109,7 @@ namespace Podpisuj
             var generator = new CmsSignedDataGenerator();
             generator.AddSigner(_keyPair.Private, _certificate, CmsSignedGenerator.DigestSha256, new SignedAttributes(addTimestamp), null);
             generator.AddCertificate(_certificate);
-            return generator.Generate(new CmsProcessableByteArray(data), false).GetEncoded();
+            return generator.Generate(new CmsProcessableByteArray(data), false).GetEncoded("DER");
         }
 
         /// <summary>The default signed attributes, the signing time only when a timestamp is asked for.</summary>

@@ -69,19 +69,35 @@ namespace WordHost
                 box.Controls.Add(items);
                 groups.Controls.Add(box);
                 _captions.Add((group, box));
+                FlowLayoutPanel? column = null;
                 foreach (RibbonButton ribbonButton in group.Items.OfType<RibbonButton>())
                 {
+                    // A large button stands alone; regular ones stack three to a column, as in Word's ribbon
                     bool large = ribbonButton.ControlSize?.ToString().EndsWith("Large") == true;
                     var button = new Button
                     {
                         Name = ribbonButton.Name,
                         AutoSize = true,
-                        MinimumSize = large ? new Size(90, 88) : new Size(0, 28),
+                        MinimumSize = large ? new Size(90, 88) : new Size(0, 26),
+                        Margin = large ? new Padding(3) : new Padding(1),
                         TextImageRelation = large ? TextImageRelation.ImageAboveText : TextImageRelation.ImageBeforeText,
                         Tag = large ? 32 : 16
                     };
                     button.Click += (s, e) => ribbonButton.PerformClick();
-                    items.Controls.Add(button);
+                    if (large)
+                    {
+                        items.Controls.Add(button);
+                        column = null;
+                    }
+                    else
+                    {
+                        if (column is null || column.Controls.Count == 3)
+                        {
+                            column = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true };
+                            items.Controls.Add(column);
+                        }
+                        column.Controls.Add(button);
+                    }
                     _buttons.Add((ribbonButton, button));
                 }
             }
