@@ -12,6 +12,7 @@ using System.Reflection;
 using System.Text.Json;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Office.Tools.Ribbon;
 using WordHost;
 using Xunit;
 
@@ -85,13 +86,17 @@ namespace PodpisujWordAddin.Tests
 
         public void Ui(Action action) => Host.Invoke(action);
 
+        /// <summary>A ribbon button as WordHost shows it.</summary>
         public Button Button(string name) => (Button)Host.Controls.Find(name, true).Single();
 
-        /// <summary>The session group's state: its label and whether each Actions button is enabled.</summary>
+        public RibbonButton RibbonButton(string name) => Host.Ribbons.SelectMany(ribbon => ribbon.Tabs).SelectMany(tab => tab.Groups)
+            .SelectMany(group => group.Items).OfType<RibbonButton>().Single(button => button.Name == name);
+
+        /// <summary>The session state as WordHost shows it.</summary>
         public string State => Ui(() => Button("ButtonSessionState").Text);
 
         /// <summary>
-        /// Presses a ribbon button in the WordHost window, answering the modal dialogs that open in turn with the answers
+        /// Clicks a ribbon button as WordHost does when it is pressed, answering the modal dialogs that open in turn with the answers
         /// (others are cancelled); returns each dialog's caption and message.
         /// </summary>
         public List<string> Click(string buttonName, params Action<Form>[] answers)
@@ -101,7 +106,7 @@ namespace PodpisujWordAddin.Tests
                 _dialogs.Clear();
                 answers.ToList().ForEach(_answers.Enqueue);
             }
-            IAsyncResult click = Host.BeginInvoke(new Action(() => Button(buttonName).PerformClick()));
+            IAsyncResult click = Host.BeginInvoke(new Action(() => RibbonButton(buttonName).PerformClick()));
             Assert.True(click.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(60)), $"{buttonName} did not finish");
             lock (_dialogs)
             {
@@ -136,7 +141,25 @@ namespace PodpisujWordAddin.Tests
 
         public static Action<Form> Answer(DialogResult result) => form => form.DialogResult = result;
 
-        public static Action<Form> Press(string buttonName) => form => ((Button)form.Controls.Find(buttonName, true).Single()).PerformClick();
+        /// <summary>Presses a button of the dialog once the answer has returned, so that the dialogs it opens are answered too.</summary>
+        public static Action<Form> Press(string buttonName, Action<Form>? before = null) => form =>
+        {
+            before?.Invoke(form);
+            form.BeginInvoke(new Action(() => Control<Button>(form, buttonName).PerformClick()));
+        };
+
+        public static T Control<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+
+        /// <summary>Answers a file dialog with the path, after handing the dialog to inspect.</summary>
+        public static Action<Form> ChooseFile(string path, Action<FileDialog>? inspect = null) => form =>
+        {
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            var dialog = (FileDialog)form.GetType().GetField("owner", Private).GetValue(form);
+            inspect?.Invoke(dialog);
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Private).GetValue(dialog)).Text = path;
+            var open = (Button)typeof(FileDialog).GetField("openSaveButton", Private).GetValue(dialog);
+            form.BeginInvoke(new Action(open.PerformClick));
+        };
 
         /// <summary>Starts the Podpisuj stand-in installed at DefaultPodpisujExePath with these accounts.</summary>
         public void StartApp(bool apiMode = false)
@@ -163,6 +186,21 @@ namespace PodpisujWordAddin.Tests
             UserConfig.Default.PartnerId = PartnerId;
             UserConfig.Default.Username = username;
             UserConfig.Default.PodpisujApiKey = apiKey ?? PrivateKeyPem;
+        }
+
+        /// <summary>Starts the app and logs in through the ribbon, optionally choosing the certificate.</summary>
+        public void LogIn(bool chooseCertificate = false)
+        {
+            SetCredentials();
+            StartApp();
+            WaitForState("Neprihlásený");
+            Assert.Empty(Click("ButtonLogin"));
+            WaitForState("Pripravený");
+            if (chooseCertificate)
+            {
+                Assert.Empty(Click("ButtonSelectCertificate"));
+                Assert.True(SpinWait.SpinUntil(() => Ui(() => Button("ButtonSessionUserCertificate").Text).EndsWith("(platný)"), 10000));
+            }
         }
 
         public void WaitForState(string label)
