@@ -663,10 +663,12 @@ namespace PodpisujWordAddin
         private void SendFileByEmail(string filename, byte[] filebytes)
         {
             // Save signed PDF to the temporary folder with original document name
-            string tempFilePath = Path.Combine(Path.GetTempPath(), filename);
+            // (in a folder of its own: the temporary PDF export of the same name is removed after signing)
+            string tempFilePath = Path.Combine(Path.GetTempPath(), "PodpisujSigned_" + Guid.NewGuid().ToString("N"), filename);
             try
             {
                 Logger.Info($"Preparing email attachment in temporary file: {tempFilePath}.");
+                Directory.CreateDirectory(Path.GetDirectoryName(tempFilePath)!);
                 File.WriteAllBytes(tempFilePath, filebytes);
 
                 // Prepare email subject and contents - localized

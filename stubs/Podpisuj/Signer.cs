@@ -1,5 +1,7 @@
 // Stand-in for the Podpisuj desktop app's signing: a self-signed certificate for the user (BouncyCastle) and a
 // detached CMS signature (SHA256withRSA) of each file, appended to the PDF or packed into an ASiC-E container.
+using ICSharpCode.SharpZipLib.Checksum;
+using ICSharpCode.SharpZipLib.Zip;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Cms;
 using Org.BouncyCastle.Crypto;
@@ -12,7 +14,6 @@ using Org.BouncyCastle.X509;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Text;
 
 namespace Podpisuj
@@ -90,16 +91,25 @@ namespace Podpisuj
         public object SignAsice(string name, byte[] document, bool addTimestamp)
         {
             var container = new MemoryStream();
-            using (var zip = new ZipArchive(container, ZipArchiveMode.Create, true))
+            using (var zip = new ZipOutputStream(container) { IsStreamOwner = false })
             {
-                void Add(string entryName, byte[] data, CompressionLevel level)
+                void Add(string entryName, byte[] data, bool stored)
                 {
-                    using (Stream entry = zip.CreateEntry(entryName, level).Open())
-                        entry.Write(data, 0, data.Length);
+                    var entry = new ZipEntry(entryName) { CompressionMethod = stored ? CompressionMethod.Stored : CompressionMethod.Deflated, Size = data.Length };
+                    if (stored)
+                    {
+                        var crc = new Crc32();
+                        crc.Update(data);
+                        entry.Crc = crc.Value;
+                        entry.CompressedSize = data.Length;
+                    }
+                    zip.PutNextEntry(entry);
+                    zip.Write(data, 0, data.Length);
+                    zip.CloseEntry();
                 }
-                Add("mimetype", Encoding.ASCII.GetBytes("application/vnd.etsi.asic-e+zip"), CompressionLevel.NoCompression);
-                Add(name, document, CompressionLevel.Optimal);
-                Add("META-INF/signature.p7s", Sign(document, addTimestamp), CompressionLevel.Optimal);
+                Add("mimetype", Encoding.ASCII.GetBytes("application/vnd.etsi.asic-e+zip"), true);
+                Add(name, document, false);
+                Add("META-INF/signature.p7s", Sign(document, addTimestamp), false);
             }
             return new { name = Path.GetFileNameWithoutExtension(name) + ".asice", binaryData = container.ToArray() };
         }
