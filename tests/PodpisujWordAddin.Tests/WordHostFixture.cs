@@ -35,6 +35,7 @@ namespace PodpisujWordAddin.Tests
         private readonly Queue<Action<Form>> _answers = new Queue<Action<Form>>();
         private readonly List<string> _dialogs = new List<string>();
         private readonly HashSet<Form> _answered = new HashSet<Form>();
+        private readonly List<(Func<bool> Condition, Action Action)> _pending = new List<(Func<bool>, Action)>();
 
         public WordHostFixture()
         {
@@ -115,8 +116,16 @@ namespace PodpisujWordAddin.Tests
             }
         }
 
+        /// <summary>Runs the action on the UI thread once the condition holds (checked there).</summary>
+        public void When(Func<bool> condition, Action action) => _pending.Add((condition, action));
+
         private void AnswerDialogs()
         {
+            foreach (var pending in _pending.Where(pending => pending.Condition()).ToList())
+            {
+                _pending.Remove(pending);
+                pending.Action();
+            }
             foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
             {
                 if (form == Host || !form.Modal || !form.Visible || !_answered.Add(form))
