@@ -117,18 +117,25 @@ namespace PodpisujWordAddin.Tests
         }
 
         /// <summary>Runs the action on the UI thread once the condition holds (checked there).</summary>
-        public void When(Func<bool> condition, Action action) => _pending.Add((condition, action));
+        public void When(Func<bool> condition, Action action)
+        {
+            lock (_pending)
+                _pending.Add((condition, action));
+        }
 
         private void AnswerDialogs()
         {
-            foreach (var pending in _pending.Where(pending => pending.Condition()).ToList())
+            List<(Func<bool> Condition, Action Action)> due;
+            lock (_pending)
             {
-                _pending.Remove(pending);
-                pending.Action();
+                due = _pending.Where(pending => pending.Condition()).ToList();
+                due.ForEach(pending => _pending.Remove(pending));
             }
+            due.ForEach(pending => pending.Action());
             foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToList())
             {
-                if (form == Host || !form.Modal || !form.Visible || !_answered.Add(form))
+                // The download progress window closes by itself
+                if (form == Host || form is DownloadProgressForm || !form.Modal || !form.Visible || !_answered.Add(form))
                     continue;
                 lock (_dialogs)
                 {
