@@ -3,16 +3,19 @@
 # with Mono under Xvfb (unless a display is set). Ends with the line "N passed, N failed".
 set -u
 cd "$(dirname "$0")/.."
+home="$(mktemp -d)"
 dotnet build PodpisujWordAddin.sln -c Release -nologo -v q -clp:ErrorsOnly || exit 1
+dotnet build stubs/Podpisuj -c Release --no-restore -nologo -v q -clp:ErrorsOnly -p:InstallDir="$home/.local/share/Programs/Podpisuj" || exit 1
 runner="$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: //')xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 
-export HOME="$(mktemp -d)"
+export HOME="$home"
 unset XDG_DATA_HOME XDG_CONFIG_HOME
-dotnet build stubs/Podpisuj -c Release -nologo -v q -clp:ErrorsOnly -p:InstallDir="$HOME/.local/share/Programs/Podpisuj" || exit 1
 if [ -z "${DISPLAY:-}" ]; then
-  Xvfb :77 -screen 0 1280x800x24 >/dev/null 2>&1 &
+  display=77
+  while [ -e "/tmp/.X$display-lock" ]; do display=$((display + 1)); done
+  Xvfb ":$display" -screen 0 1280x800x24 >/dev/null 2>&1 &
   xvfb=$!
-  export DISPLAY=:77
+  export DISPLAY=":$display"
   sleep 2
 fi
 
@@ -27,4 +30,5 @@ try:
 except Exception:
     print("0 passed, 1 failed")
 PY
+rm -rf "$home"
 exit $status
