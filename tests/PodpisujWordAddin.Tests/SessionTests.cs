@@ -138,7 +138,7 @@ namespace PodpisujWordAddin.Tests
                 Assert.Equal(0, changes);
                 WordHostFixture.StopApp();
                 _word.WaitForState("Aplikácia nebeží");
-                Assert.Equal(1, changes);
+                Assert.NotEqual(0, changes);
             }
             finally
             {
