@@ -36,9 +36,6 @@ namespace Microsoft.Office.Tools.Ribbon
 
     public class RibbonControlEventArgs : EventArgs
     {
-        public RibbonControlEventArgs(RibbonControl control) => Control = control;
-
-        public RibbonControl Control { get; }
     }
 
     public delegate void RibbonUIEventHandler(object sender, RibbonUIEventArgs e);
@@ -95,7 +92,7 @@ namespace Microsoft.Office.Tools.Ribbon
         public event RibbonControlEventHandler? Click;
 
         /// <summary>Called by the host when the user presses the button.</summary>
-        public void PerformClick() => Click?.Invoke(this, new RibbonControlEventArgs(this));
+        public void PerformClick() => Click?.Invoke(this, new RibbonControlEventArgs());
     }
 
     public abstract class RibbonBase : RibbonComponent, IRibbonExtension
