@@ -8,7 +8,7 @@ dotnet build PodpisujWordAddin.sln -c Release -nologo -v q -clp:ErrorsOnly || ex
 dotnet build stubs/Podpisuj -c Release --no-restore -nologo -v q -clp:ErrorsOnly -p:InstallDir="$home/.local/share/Programs/Podpisuj" || exit 1
 runner="$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: //')xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 
-export HOME="$home"
+export HOME="$home" PATH="$PWD/stubs/Explorer:$PATH"
 unset XDG_DATA_HOME XDG_CONFIG_HOME
 if [ -z "${DISPLAY:-}" ]; then
   display=77

@@ -163,12 +163,12 @@ namespace PodpisujWordAddin.Tests
         {
             Form settings = null!;
             var dialogs = _word.Click("ButtonSettings",
-                form => { settings = form; Press("ButtonPackLogs")(form); },
-                message => { message.DialogResult = DialogResult.OK; Press("ButtonOpenAppDataDir")(settings); },
+                form => { settings = form; Press("ButtonPackLogs")(form); Press("ButtonOpenAppDataDir")(form); },
                 message => { message.DialogResult = DialogResult.OK; settings.DialogResult = DialogResult.Cancel; });
 
-            Assert.Equal(3, dialogs.Count);
-            Assert.All(dialogs.Skip(1), dialog => Assert.StartsWith("Chyba: ", dialog));
+            // Explorer shows the zip; only the shell's opening of the folder fails here
+            Assert.Equal(2, dialogs.Count);
+            Assert.StartsWith("Chyba: ", dialogs[1]);
             string zipPath = new DirectoryInfo(Path.GetTempPath()).GetDirectories("PodpisujLogs_*").OrderBy(dir => dir.CreationTimeUtc).Last().GetFiles("podpisuj-logs.zip").Single().FullName;
             using (var zip = ZipFile.OpenRead(zipPath))
             {

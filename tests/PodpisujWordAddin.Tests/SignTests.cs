@@ -6,6 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 
@@ -100,18 +101,28 @@ namespace PodpisujWordAddin.Tests
         }
 
         [Fact]
-        public void Sign_ByEmail_ShowsErrorWhenNoMailClient_AndKeepsTheSignedFile()
+        public void Sign_ByEmail_HandsTheMessageWithTheSignedFileToTheMailClient()
         {
             _word.LogIn(chooseCertificate: true);
-            DateTime start = DateTime.Now;
+            string outbox = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Outbox");
 
-            var dialogs = _word.Click("ButtonSign", WordHostFixture.Press("ButtonOK"), WordHostFixture.Press("ButtonSendEmail"), WordHostFixture.Answer(DialogResult.OK));
+            var dialogs = _word.Click("ButtonSign", WordHostFixture.Press("ButtonOK"), WordHostFixture.Press("ButtonSendEmail"));
 
-            Assert.Equal(3, dialogs.Count);
-            Assert.StartsWith("Chyba e-mailu: E-mailovú správu sa nepodarilo pripraviť:", dialogs[2]);
-            string attachment = Directory.GetFiles(Path.GetTempPath(), _documentName + ".pdf", SearchOption.AllDirectories)
-                .Single(path => File.GetLastWriteTime(path) >= start.AddSeconds(-1));
-            VerifySignedPdf(File.ReadAllBytes(attachment), addTimestamp: false);
+            Assert.Equal(new[] { "Možnosti podpisu", "Akcia po podpísaní" }, dialogs);
+            string eml = File.ReadAllText(Directory.GetFiles(outbox, "*.eml").Single());
+            string headers = eml.Substring(0, eml.IndexOf("\r\n\r\n"));
+            string subject = string.Concat(Regex.Matches(headers, @"=\?UTF-8\?B\?([^?]*)\?=").Cast<Match>()
+                .Select(word => Encoding.UTF8.GetString(Convert.FromBase64String(word.Groups[1].Value))));
+            Assert.Equal($"Podpísaný dokument {_documentName}.pdf", subject);
+            string boundary = "--" + Regex.Match(headers, "boundary=\"([^\"]+)\"").Groups[1].Value;
+            var parts = eml.Split(new[] { boundary }, StringSplitOptions.None).Skip(1).Where(part => !part.StartsWith("--"))
+                .Select(part => part.Split(new[] { "\r\n\r\n" }, 2, StringSplitOptions.None)).ToList();
+            Assert.Equal(2, parts.Count);
+            string text = Encoding.UTF8.GetString(Convert.FromBase64String(parts[0][1]));
+            string nl = Environment.NewLine;
+            Assert.Equal($"Dobrý deň,\n\nv prílohe zasielam podpísaný dokument {_documentName}.pdf.\n\nS pozdravom{nl}Jana Novakova{nl}Firma s.r.o.", text);
+            Assert.Contains($"filename=\"{_documentName}.pdf\"", parts[1][0]);
+            VerifySignedPdf(Convert.FromBase64String(parts[1][1]), addTimestamp: false);
         }
 
         [Fact]
