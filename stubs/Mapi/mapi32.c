@@ -69,14 +69,14 @@ static unsigned char *readFile(const char *path, size_t *size)
 static FILE *newDraft(char *path, size_t size)
 {
     const char *home = getenv("HOME");
-    char stamp[32];
+    char outbox[4000], stamp[32];
     time_t now = time(NULL);
     strftime(stamp, sizeof stamp, "%Y%m%d-%H%M%S", localtime(&now));
-    snprintf(path, size, "%s/Outbox", home ? home : ".");
-    if (mkdir(path, 0755) != 0 && errno != EEXIST)
+    snprintf(outbox, sizeof outbox, "%s/Outbox", home ? home : ".");
+    if (mkdir(outbox, 0755) != 0 && errno != EEXIST)
         return NULL;
     for (int i = 1; i < 1000; i++) {
-        snprintf(path, size, "%s/Outbox/%s-%d.eml", home ? home : ".", stamp, i);
+        snprintf(path, size, "%s/%s-%d.eml", outbox, stamp, i);
         int fd = open(path, O_WRONLY | O_CREAT | O_EXCL, 0644);
         if (fd >= 0)
             return fdopen(fd, "wb");
