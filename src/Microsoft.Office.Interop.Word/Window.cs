@@ -3,6 +3,7 @@ namespace Microsoft.Office.Interop.Word {
     [System.Runtime.InteropServices.GuidAttribute("00020962-0000-0000-C000-000000000046")]
     [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     [System.Reflection.DefaultMemberAttribute("Caption")]
     public interface Window {
         [System.Runtime.InteropServices.DispIdAttribute(0)]
