@@ -1,4 +1,3 @@
-using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Tools.Ribbon;
 using System;
@@ -8,7 +7,6 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -514,9 +512,7 @@ namespace PodpisujWordAddin
                         string html = httpClient.GetStringAsync(lastVersionUrl).GetAwaiter().GetResult();
                         if (!string.IsNullOrWhiteSpace(html))
                         {
-                            var versionInfo = ParseLatestVersionFromHtml(html);
-                            var latestVersion = versionInfo.latestVersion;
-                            var latestDownloadUrl = versionInfo.downloadUrl;
+                            var (latestVersion, latestDownloadUrl) = ParseLatestVersionFromHtml(html);
                             if (latestVersion is not null && latestDownloadUrl is not null)
                             {
                                 Logger.Info($"Latest version parsed: {latestVersion} ({latestDownloadUrl})");

@@ -24,16 +24,16 @@ namespace PodpisujWordAddin
             OS_NAME = "Windows";
             OS_VERSION = Environment.OSVersion.Version.ToString();
 
-            string procArchitecture = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432");
-            string procArchitecture2 = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
+            string procArchitectureW6432 = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432");
+            string procArchitecture = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
             
-            if (!string.IsNullOrWhiteSpace(procArchitecture))
+            if (!string.IsNullOrWhiteSpace(procArchitectureW6432))
+            {
+                MACHINE_ARCH = procArchitectureW6432.Trim().ToLowerInvariant();
+            }
+            else if (!string.IsNullOrWhiteSpace(procArchitecture))
             {
                 MACHINE_ARCH = procArchitecture.Trim().ToLowerInvariant();
-            }
-            else if (!string.IsNullOrWhiteSpace(procArchitecture2))
-            {
-                MACHINE_ARCH = procArchitecture2.Trim().ToLowerInvariant();
             }
             else
             {
