@@ -938,7 +938,7 @@ namespace PodpisujWordAddin
                 bool certificateAvailable = userAvailable && userCertificate is not null && !string.IsNullOrWhiteSpace(userCertificate.SubjectDN?.CommonName);
                 if (certificateAvailable)
                 {
-                    bool certificateValid = certificateAvailable && IsCertificateValid(userCertificate);
+                    bool certificateValid = IsCertificateValid(userCertificate);
                     this.ButtonSessionUserCertificate.Label = $"{userCertificate!.SubjectDN!.CommonName} ({(certificateValid ? LanguageManager.GetString("Ribbon_CertValid") : LanguageManager.GetString("Ribbon_CertExpired"))})";
                     this.ButtonSessionUserCertificate.ScreenTip = LanguageManager.GetString("Ribbon_ButtonSessionUserCertificateScreenTip");
                     this.ButtonSessionUserCertificate.SuperTip = LanguageManager.GetString("Ribbon_ButtonSessionUserCertificateSuperTip");
